@@ -6,11 +6,8 @@ using HarmonyLib;
 using REPOLib.Modules;
 using Photon.Pun;
 using REPO_HealDrone;
-using Photon.Realtime;
 
 
-using ExitGames.Client.Photon;
-using static UnityEngine.GraphicsBuffer;
 
 namespace REPO_HealDrone
 {
