@@ -118,8 +118,6 @@ namespace REPO_HealDrone
 
                 //先获取生成位置
                 Vector3 spawnPos = Vector3.zero;
-                // Collected nowhere; the loop below only takes the first truck point.
-                List<LevelPoint> levelPathPoints = new List<LevelPoint>(); //所有点位集合
                 foreach (LevelPoint p in LevelGenerator.Instance.LevelPathPoints)
                 {
                     if (p.Room.Truck)
